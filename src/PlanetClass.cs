@@ -117,8 +117,9 @@ public class PlanetClass : MonoBehaviour
             plagueDeathTimer -= 1;
         }
         
-        // A war that runs out wipes life and technology and warms the planet one step.
-        if (atWar && armageddonTimer < 1)
+        // A war that runs out wipes life and technology and warms the planet one step; its timer
+        // counts down each frame of the war, as the plague's does.
+        if (atWar && armageddonTimer-- < 1)
         {
             life = false;
             technology = false;
