@@ -119,12 +119,7 @@ public static class Editor
     public static void Frame()
     {
         Time.time += 1f / 60;
-        List<GameObject> objects = GameObject.scene.Where(o => o.activeSelf).ToList();
-        foreach (GameObject o in objects.Where(started.Add))
-        {
-            o.SendMessage("Start");
-        }
-        foreach (GameObject o in objects.Where(GameObject.scene.Contains))
+        foreach (GameObject o in StartNew().Where(GameObject.scene.Contains))
         {
             o.SendMessage("Update");
         }
@@ -133,7 +128,18 @@ public static class Editor
         Build();
     }
 
-    /// <summary>Builds the scene that has just loaded, as Unity would load it.</summary>
+    /// <summary>Starts the active objects not yet started, and returns the active objects.</summary>
+    private static List<GameObject> StartNew()
+    {
+        List<GameObject> objects = GameObject.scene.Where(o => o.activeSelf).ToList();
+        foreach (GameObject o in objects.Where(started.Add))
+        {
+            o.SendMessage("Start");
+        }
+        return objects;
+    }
+
+    /// <summary>Builds the scene that has just loaded, as Unity would load it, and starts it.</summary>
     private static void Build()
     {
         int index = SceneManager.GetActiveScene().buildIndex;
@@ -158,6 +164,7 @@ public static class Editor
             Console.WriteLine("The win scene: every world is saved");
             ended = true;
         }
+        StartNew();
     }
 
     private static void BuildPlayScene()
