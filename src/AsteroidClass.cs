@@ -34,8 +34,7 @@ public class AsteroidClass : MonoBehaviour
     {
         RG2D = GetComponent<Rigidbody2D>();
         startTime = Time.time;
-        GameObject gc = GameObject.Find("GameController");
-        gameControl = (GameController) gc.gameObject.GetComponent("GameController");
+        gameControl = GameObject.Find("GameController").GetComponent<GameController>();
         // The enum order doubles as the sound index, so Ice..Machine play sounds 0 to 3.
         gameControl.playSound((int) type);
     }

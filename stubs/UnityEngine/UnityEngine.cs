@@ -58,7 +58,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public bool activeSelf { get; private set; } = true;
         public readonly Transform transform = new Transform();
-        public GameObject gameObject => this;
 
         public GameObject(string name)
         {
@@ -76,8 +75,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-
-        public Component GetComponent(string type) => components.FirstOrDefault(c => c.GetType().Name == type);
 
         public static GameObject Find(string name) => scene.FirstOrDefault(o => o.activeSelf && o.name == name);
 
