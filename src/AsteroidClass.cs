@@ -47,7 +47,7 @@ public class AsteroidClass : MonoBehaviour
     {
         // Mouse axis deltas scaled by 10 become the rock's velocity, so the release keeps the
         // drag's last motion as the throw.
-        instVeloc = (new Vector2(Input.GetAxis("Mouse X"), Input.GetAxis("Mouse Y")));
+        instVeloc = new Vector2(Input.GetAxis("Mouse X"), Input.GetAxis("Mouse Y"));
         // The rock is spawned while the button is already held, so mouseDown starts true and only
         // the release ends dragging.
         if (Input.GetMouseButtonUp(0))
@@ -69,8 +69,7 @@ public class AsteroidClass : MonoBehaviour
             // A fraction of 1 makes the Lerp land exactly on the cursor; the z of -1 keeps the
             // rock in front of the planets.
             float fracJourney = 1;
-            Vector3 thisMPos = Input.mousePosition;
-            Vector3 thisMWPos = Camera.main.ScreenToWorldPoint(thisMPos);
+            Vector3 thisMWPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
             transform.position = Vector3.Lerp(startMarker, new Vector3(thisMWPos.x, thisMWPos.y, -1),
                 fracJourney);
         }

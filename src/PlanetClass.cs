@@ -242,12 +242,11 @@ public class PlanetClass : MonoBehaviour
         if (mouseDown == true && charge == 2)
         {
             charge = 0;
-            var thisMPos = Input.mousePosition;
-            var thisMWPos = Camera.main.ScreenToWorldPoint(thisMPos);
+            var thisMWPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
             // PlanetType and asteroidType share order, so the planet type picks both prefab and
             // rock type.
             AsteroidClass ac = Instantiate(asteroids[(int) type], new Vector3(thisMWPos.x, thisMWPos.y, -1), Quaternion.identity);
-            ac.GetComponent<AsteroidClass>().type = (AsteroidClass.asteroidType)type;
+            ac.type = (AsteroidClass.asteroidType)type;
         }
     }
 
